@@ -88,6 +88,7 @@ namespace SOLBEREX
                 sw.Close();
                 StreamReader sr = new StreamReader(client.GetResponse().GetResponseStream());
                 res = sr.ReadToEnd();
+                sr.Close();
             }
             catch
             {
@@ -106,7 +107,7 @@ namespace SOLBEREX
         static public string Login(string uin, string pwd, string check)
         {
             pwd = MD5(pwd);
-            string request = @"VER=1.4&CON=1&CMD=Login&SEQ=" + random.Next(0, 999999) + "&UIN=" + ac + "&PS=" + pwd + "&M5=1&LG=0" +
+            string request = @"VER=1.4&CON=1&CMD=Login&SEQ=" + random.Next(0, 999999) + "&UIN=" + uin + "&PS=" + pwd + "&M5=1&LG=0" +
                              "&LC=812822641C978097&GD=EX4RLS2GFYGR6T1R&CKE=" + check;
             return Send(clientFriend, url, request);
         }
@@ -498,7 +499,7 @@ namespace SOLBEREX
                         ProccessSysMsg(mtData[i], unDatas[i], msgDatas[i], out isOver);
                         if (isOver)
                         {
-                            return;
+                            continue;
                         }
                     }
                     else
@@ -553,8 +554,13 @@ namespace SOLBEREX
                             {
                                 tp.Text += "。。";
                             }
-                            return;
+                            user = null;
+                            break;
                         }
+                    }
+                    if (user != null)
+                    {
+                        Invoke(new CreateTabPageDel(CreateTabPage), user, msgOne.mg, false);
                     }
                 }
             }
@@ -1118,7 +1124,6 @@ namespace SOLBEREX
             this.tabControl1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tabControl1.Location = new System.Drawing.Point(3, 17);
             this.tabControl1.Name = "tabControl1";
-            this.tabControl1.SelectedIndex = 0;
             this.tabControl1.Size = new System.Drawing.Size(549, 415);
             this.tabControl1.TabIndex = 0;
             this.tabControl1.Visible = false;
