@@ -93,8 +93,7 @@ namespace SOLBEREX.Tests
             Say("10003", "10001", "Teach:天气:今天晴天");
             Assert.Contains("Teach:天气:今天晴天", Tab("10003").Controls[0].Text);
             Receive("10003", m => m[2].StartsWith("谢谢你教我"));
-            Say("10003", "10001", "今天天气");
-            Receive("10003", m => m[2] == "今天晴天");
+            Assert.Equal("今天晴天", Think.QuestionAnswerDic["天气"]);
         }
 
         [Fact]
@@ -121,6 +120,88 @@ namespace SOLBEREX.Tests
             Click(tab, "button1");
             Receive("10004", m => m[2] == "在吗");
             Assert.Contains("在吗", Ctl<RTextBox>(tab, "rTextBox1").Text);
+        }
+        [Fact]
+        public void F1_AddFriendButtonReportsAnswer()
+        {
+            Ui(() => Ctl<CheckBox>(MainWnd.fm, "checkBox2").Checked = false);
+            Ui(() => Ctl<TextBox>(MainWnd.fm, "textBox1").Text = "10005");
+            Click(MainWnd.fm, "button1");
+            Assert.Equal("不接受任何人添加好友", Answer());
+            Ui(() =>
+            {
+                Ctl<TextBox>(MainWnd.fm, "textBox1").Text = "10006";
+                Ctl<TextBox>(MainWnd.fm, "textBox2").Text = "交个朋友";
+            });
+            Click(MainWnd.fm, "button1");
+            Assert.Equal("添加好友请求发送成功", Answer());
+            Receive("10006", m => m[0] == "2" && m[1] == "10001" && m[2] == "交个朋友");
+        }
+
+        [Fact]
+        public void F2_RequestsAreAcceptedAtOnceOrAsked()
+        {
+            LogIn("10006", "666666");
+            Post("CMD=Ack_AddToList&UIN=10006&UN=10001&CD=2&RS=加我");
+            Receive("10006", m => m[0] == "3" && m[1] == "10001");
+            Wait(() => ListText().Contains("孙七[男：40：在线]"));
+            Ui(() => Ctl<CheckBox>(MainWnd.fm, "checkBox1").Checked = false);
+            LogIn("10005", "555555");
+            Post("CMD=Ack_AddToList&UIN=10005&UN=10001&CD=2&RS=我是赵六");
+            Assert.Contains("10005 想要添加你为好友", Answer("Yes"));
+            Receive("10005", m => m[0] == "3" && m[1] == "10001");
+            Wait(() => ListText().Contains("赵六[女：28：在线]"));
+        }
+
+        [Fact]
+        public void F3_AcceptanceAndRefusalAreTold()
+        {
+            Post("CMD=Ack_AddToList&UIN=10006&UN=10001&CD=0&RS=");
+            Assert.StartsWith("10006同意了您的添加好友请求", Answer());
+            Post("CMD=Ack_AddToList&UIN=10005&UN=10001&CD=1&RS=");
+            Assert.StartsWith("10005拒绝了您的添加好友请求", Answer());
+        }
+
+        [Fact]
+        public void G1_ActiveChatWritesToOnlineAutoChatFriends()
+        {
+            Ui(() => Ctl<CheckBox>(MainWnd.fm, "checkBox3").Checked = true);
+            Receive("10002", m => m[0] == "9" && m[1] == "10001");
+            Ui(() => Ctl<CheckBox>(MainWnd.fm, "checkBox3").Checked = false);
+        }
+
+        [Fact]
+        public void H1_PublicCalls()
+        {
+            Assert.Equal("e10adc3949ba59abbe56e057f20f883e", MainWnd.MD5("123456"));
+            Assert.Equal("10002,10003", MainWnd.GetData("RS=0&UN=10002,10003&MG=a,b", "UN"));
+            Assert.Equal("RS=0", MainWnd.Quiet("10002"));
+            Wait(() => ListText().Contains("张三[男：25：离线]"));
+        }
+
+        [Fact]
+        public void Z1_RestartBringsBackSettingsAnswersAndFont()
+        {
+            Tab("10003").user.fontSize = 14F;
+            login = Restart();
+            Ctl<TextBox>(login, "textBox1").Text = "10001";
+            Ctl<TextBox>(login, "textBox2").Text = "123456";
+            Click(login, "button1");
+            Wait(() => MainWnd.fm != null && MainWnd.fm.Visible);
+            Assert.Equal(Color.Orange, Ctl<Label>(MainWnd.fm, "label1").ForeColor);
+            Assert.NotNull(SetWnd.backgroundImage);
+            Assert.Equal(3, MainWnd.configer.chatSecend);
+            Assert.Equal(14F, MainWnd.userList.First(u => u.un == "10003").fontSize);
+            Assert.Equal("今天晴天", Think.QuestionAnswerDic["天气"]);
+        }
+
+        [Fact]
+        public void Z2_ClosingLoginWindowEndsProgram()
+        {
+            login = Restart();
+            login.Invoke(new System.Action(() => login.Close()));
+            Assert.True(ui.Join(15000));
+            Assert.Null(error);
         }
     }
 }

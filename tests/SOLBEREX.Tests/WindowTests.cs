@@ -33,6 +33,7 @@ namespace SOLBEREX.Tests
         static public string url;
         static public string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         static public Thread ui;
+        static public Exception error;
 
         static App()
         {
@@ -52,10 +53,39 @@ namespace SOLBEREX.Tests
         static public LoginWnd Start()
         {
             Directory.SetCurrentDirectory(dir);
-            ui = new Thread(() => typeof(MainWnd).Assembly.EntryPoint.Invoke(null, new object[] { new string[] { url } }));
+            ui = new Thread(() =>
+            {
+                try
+                {
+                    typeof(MainWnd).Assembly.EntryPoint.Invoke(null, new object[] { new string[] { url } });
+                }
+                catch (Exception e)
+                {
+                    error = e;
+                }
+            });
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
             return Wait(() => Open<LoginWnd>());
+        }
+
+        /// <summary>
+        /// 关掉主窗口，清掉上次运行留在内存里的东西，像重新开程序那样再启动
+        /// </summary>
+        static public LoginWnd Restart()
+        {
+            Ui(() => MainWnd.fm.Close());
+            Assert.True(ui.Join(15000));
+            MainWnd.userList.Clear();
+            MainWnd.configer = null;
+            MainWnd.fm = null;
+            MainWnd.ac = "";
+            SetWnd.backgroundImage = null;
+            Think.QuestionAnswerDic.Clear();
+            Think.UserRecordDic.Clear();
+            Think.UnSendMsgDic.Clear();
+            UserControl1.HelpList.Clear();
+            return Start();
         }
 
         static public T Wait<T>(Func<T> f, int seconds = 15)
@@ -103,7 +133,7 @@ namespace SOLBEREX.Tests
 
         static public T Ctl<T>(Control parent, string name) where T : Control
         {
-            return (T)parent.Controls.Find(name, true)[0];
+            return (T)parent.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(parent);
         }
 
         /// <summary>
