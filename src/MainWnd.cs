@@ -583,13 +583,7 @@ namespace SOLBEREX
                         User u2 = listView1.Items[j].Tag as User;
                         if (u2.isOnline && !u1.isOnline)
                         {
-                            User temp = new User();
-                            temp.ag = u1.ag;
-                            temp.fc = u1.fc;
-                            temp.isOnline = u1.isOnline;
-                            temp.nk = u1.nk;
-                            temp.sx = u1.sx;
-                            temp.un = u1.un;
+                            User temp = u1;
                             listView1.Items[i].Tag = u2;
                             listView1.Items[j].Tag = temp;
                             listView1.Items[i].Text = u2.nk + "[" + (u2.sx == "0" ? "男：" : "女：") + (u2.ag == "" ? "0：" : u2.ag + "：") + (u2.isOnline ? "在线]" : "离线]");

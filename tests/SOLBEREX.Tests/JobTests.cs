@@ -192,6 +192,9 @@ namespace SOLBEREX.Tests
             Assert.NotNull(SetWnd.backgroundImage);
             Assert.Equal(3, MainWnd.configer.chatSecend);
             Assert.Equal(14F, MainWnd.userList.First(u => u.un == "10003").fontSize);
+            bool allAutoChat = false;
+            Ui(() => allAutoChat = MainWnd.fm.listView1.Items.Cast<ListViewItem>().All(i => ((User)i.Tag).isAutoChat));
+            Assert.True(allAutoChat);
             Assert.Equal("今天晴天", Think.QuestionAnswerDic["天气"]);
         }
 
