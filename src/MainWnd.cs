@@ -554,7 +554,7 @@ namespace SOLBEREX
                             {
                                 tp.Text += "。。";
                             }
-                            user = null;
+                            user = null;//已在聊天页显示
                             break;
                         }
                     }
