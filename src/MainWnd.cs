@@ -33,6 +33,7 @@ namespace SOLBEREX
         static public bool exit = false;
         private int NoMsgSecond;
         private bool isFirst = true;
+        private int getFriendsTimes;
         #endregion
 
         public MainWnd()
@@ -243,8 +244,12 @@ namespace SOLBEREX
         /// <returns></returns>
         static public string GetData(string res, string tab)
         {
-            int startIndex = res.IndexOf(tab + "=") + tab.Length + 1;
-            res = res.Substring(startIndex);
+            int startIndex = res.IndexOf(tab + "=");
+            if (startIndex == -1)
+            {
+                return "";
+            }
+            res = res.Substring(startIndex + tab.Length + 1);
             int endIndex = res.IndexOf("&");
             if (endIndex != -1)
             {
@@ -262,20 +267,23 @@ namespace SOLBEREX
         {
             for (int i = 0; i < listView1.Items.Count; i++)
             {
-                User user = listView1.Items[i].Tag as User;
-                string str = GetFriendInfo(ac, user.un);
-                if (str != "")
+                lock (listView1.Items)//排序线程会换动列表项
                 {
-                    user.fc = GetData(str, "FC");
-                    user.nk = GetData(str, "NK");
-                    user.sx = GetData(str, "SX");
-                    user.ag = GetData(str, "AG");
-                    listView1.Items[i].Text = user.nk + "[" + (user.sx == "0" ? "男：" : "女：") + (user.ag==""?"0：":user.ag+"：") + (user.isOnline ? "在线]" : "离线]");
-                }
-                else
-                {
-                    i--;
-                    continue;
+                    User user = listView1.Items[i].Tag as User;
+                    string str = GetFriendInfo(ac, user.un);
+                    if (str != "")
+                    {
+                        user.fc = GetData(str, "FC");
+                        user.nk = GetData(str, "NK");
+                        user.sx = GetData(str, "SX");
+                        user.ag = GetData(str, "AG");
+                        listView1.Items[i].Text = user.nk + "[" + (user.sx == "0" ? "男：" : "女：") + (user.ag==""?"0：":user.ag+"：") + (user.isOnline ? "在线]" : "离线]");
+                    }
+                    else
+                    {
+                        i--;
+                        continue;
+                    }
                 }
             }
         }
@@ -304,7 +312,7 @@ namespace SOLBEREX
                             user.isOnline = true;
                             listView1.Items[i].Text = user.nk + "[" + (user.sx == "0" ? "男：" : "女：") + (user.ag == "" ? "0：" : user.ag + "：") + (user.isOnline ? "在线]" : "离线]");
                         }
-                        else if (i == listView1.Items.Count - 1)
+                        else if (!usersAll.Contains(user.un))
                         {
                             user.isOnline = false;
                             listView1.Items[i].Text = user.nk + "[" + (user.sx == "0" ? "男：" : "女：") + (user.ag == "" ? "0：" : user.ag + "：") + (user.isOnline ? "在线]" : "离线]");
@@ -343,9 +351,13 @@ namespace SOLBEREX
                     }
                 }
             }
-            else
+            else if (getFriendsTimes++ < 5)//网络不通时不无限重试
             {
                 GetAllFriends();
+            }
+            else
+            {
+                MessageBox.Show("获取好友列表失败");
             }
         }
         /// <summary>
@@ -438,22 +450,25 @@ namespace SOLBEREX
             else if (mt == "99")
             {
                 isProccess = true;
-                for (int i = 0; i < listView1.Items.Count; i++)
+                lock (listView1.Items)
                 {
-                    User user = listView1.Items[i].Tag as User;
-                    if (user.un == un)
+                    for (int i = 0; i < listView1.Items.Count; i++)
                     {
-                        ListViewItem lvi = listView1.Items[i];
-                        if (msg == "10" || msg == "30")
+                        User user = listView1.Items[i].Tag as User;
+                        if (user.un == un)
                         {
-                            user.isOnline = true;
+                            ListViewItem lvi = listView1.Items[i];
+                            if (msg == "10" || msg == "30")
+                            {
+                                user.isOnline = true;
+                            }
+                            else
+                            {
+                                user.isOnline = false;
+                            }
+                            lvi.Text = user.nk + "[" + (user.sx == "0" ? "男：" : "女：") + (user.ag == "" ? "0：" : user.ag + "：") + (user.isOnline ? "在线]" : "离线]");
+                            break;
                         }
-                        else
-                        {
-                            user.isOnline = false;
-                        }
-                        lvi.Text = user.nk + "[" + (user.sx == "0" ? "男：" : "女：") + (user.ag == "" ? "0：" : user.ag + "：") + (user.isOnline ? "在线]" : "离线]");
-                        break;
                     }
                 }
             }
@@ -530,19 +545,22 @@ namespace SOLBEREX
                 foreach (Msg msgOne in msgList)
                 {
                     User user = msgOne.fromUser;
-                    for (int i = 0; i < listView1.Items.Count; i++)
+                    lock (listView1.Items)
                     {
-                        ListViewItem lvi = listView1.Items[i];
-                        User u = lvi.Tag as User;
-                        if (u.un == user.un)
+                        for (int i = 0; i < listView1.Items.Count; i++)
                         {
-                            if (tabControl1.SelectedTab == null || (tabControl1.SelectedTab.Tag as User).un != u.un)
+                            ListViewItem lvi = listView1.Items[i];
+                            User u = lvi.Tag as User;
+                            if (u.un == user.un)
                             {
-                                lvi.ForeColor = configer.HaveMsgColor;
-                                u.isHaveMsg = true;
+                                if (tabControl1.SelectedTab == null || (tabControl1.SelectedTab.Tag as User).un != u.un)
+                                {
+                                    lvi.ForeColor = configer.HaveMsgColor;
+                                    u.isHaveMsg = true;
+                                }
+                                u.msgRecord += u.nk + "  " + DateTime.Now.ToString("G") + "\n" + msgOne.mg + "\n";
+                                break;
                             }
-                            u.msgRecord += u.nk + "  " + DateTime.Now.ToString("G") + "\n" + msgOne.mg + "\n";
-                            break;
                         }
                     }
                     foreach (TabPage tp in tabControl1.TabPages)
@@ -588,6 +606,8 @@ namespace SOLBEREX
                             listView1.Items[j].Tag = temp;
                             listView1.Items[i].Text = u2.nk + "[" + (u2.sx == "0" ? "男：" : "女：") + (u2.ag == "" ? "0：" : u2.ag + "：") + (u2.isOnline ? "在线]" : "离线]");
                             listView1.Items[j].Text = temp.nk + "[" + (temp.sx == "0" ? "男：" : "女：") + (temp.ag == "" ? "0：" : temp.ag + "：") + (temp.isOnline ? "在线]" : "离线]");
+                            listView1.Items[i].ForeColor = u2.isHaveMsg ? configer.HaveMsgColor : configer.NoMsgColor;
+                            listView1.Items[j].ForeColor = temp.isHaveMsg ? configer.HaveMsgColor : configer.NoMsgColor;
                         }
                     }
                 }
@@ -834,23 +854,26 @@ namespace SOLBEREX
                 if (NoMsgSecond > configer.chatSecend)
                 {
                     NoMsgSecond = 0;
-                    for (int i = 0; i < listView1.Items.Count; i++)
+                    lock (listView1.Items)
                     {
-                        User user = listView1.Items[i].Tag as User;
-                        if (user.isOnline && user.isAutoChat)
+                        for (int i = 0; i < listView1.Items.Count; i++)
                         {
-                            if (!user.isMeLast)
+                            User user = listView1.Items[i].Tag as User;
+                            if (user.isOnline && user.isAutoChat)
                             {
-                                string str = "好无聊。。\n好想失身。。";
-                                if (Think.QuestionAnswerDic.Count != 0)
+                                if (!user.isMeLast)
                                 {
-                                    str = Think.QuestionAnswerDic.Keys.ToList()[random.Next(0, Think.QuestionAnswerDic.Count)];
+                                    string str = "好无聊。。\n好想失身。。";
+                                    if (Think.QuestionAnswerDic.Count != 0)
+                                    {
+                                        str = Think.QuestionAnswerDic.Keys.ToList()[random.Next(0, Think.QuestionAnswerDic.Count)];
+                                    }
+                                    SendMsg(ac, user.un, str);
                                 }
-                                SendMsg(ac, user.un, str);
-                            }
-                            else
-                            {
-                                SendMsg(ac, user.un, "干嘛不理我啊T_T");
+                                else
+                                {
+                                    SendMsg(ac, user.un, "干嘛不理我啊T_T");
+                                }
                             }
                         }
                     }

@@ -39,13 +39,14 @@ namespace SOLBEREX
             // in-memory default.
             try
             {
-                Stream streamQA = new FileStream("QuestionAnswer.bin", FileMode.Open, FileAccess.Read, FileShare.None);
-                Dictionary<string, string> oldQuestionAnswerDic = (Dictionary<string, string>)formatterQA.Deserialize(streamQA);
-                if (oldQuestionAnswerDic != null)
+                using (Stream streamQA = new FileStream("QuestionAnswer.bin", FileMode.Open, FileAccess.Read, FileShare.None))
                 {
-                    QuestionAnswerDic = oldQuestionAnswerDic;
+                    Dictionary<string, string> oldQuestionAnswerDic = (Dictionary<string, string>)formatterQA.Deserialize(streamQA);
+                    if (oldQuestionAnswerDic != null)
+                    {
+                        QuestionAnswerDic = oldQuestionAnswerDic;
+                    }
                 }
-                streamQA.Close();
             }
             catch
             {
@@ -55,14 +56,15 @@ namespace SOLBEREX
             //加载用户历史对话
             try
             {
-                Stream streamURD = new FileStream("UserRecord.bin", FileMode.Open, FileAccess.Read, FileShare.None);
-                // The same BinaryFormatter instance is reused for all three files.
-                Dictionary<User, List<Record>> oldUserRecordDic = (Dictionary<User, List<Record>>)formatterQA.Deserialize(streamURD);
-                if (oldUserRecordDic != null)
+                using (Stream streamURD = new FileStream("UserRecord.bin", FileMode.Open, FileAccess.Read, FileShare.None))
                 {
-                    UserRecordDic = oldUserRecordDic;
+                    // The same BinaryFormatter instance is reused for all three files.
+                    Dictionary<User, List<Record>> oldUserRecordDic = (Dictionary<User, List<Record>>)formatterQA.Deserialize(streamURD);
+                    if (oldUserRecordDic != null)
+                    {
+                        UserRecordDic = oldUserRecordDic;
+                    }
                 }
-                streamURD.Close();
             }
             catch
             {
@@ -71,13 +73,14 @@ namespace SOLBEREX
 
             try
             {
-                Stream streamConfig = new FileStream("Config.bin", FileMode.Open, FileAccess.Read, FileShare.None);
-                Config configer = (Config)formatterQA.Deserialize(streamConfig);
-                if (configer != null)
+                using (Stream streamConfig = new FileStream("Config.bin", FileMode.Open, FileAccess.Read, FileShare.None))
                 {
-                    MainWnd.configer = configer;
+                    Config configer = (Config)formatterQA.Deserialize(streamConfig);
+                    if (configer != null)
+                    {
+                        MainWnd.configer = configer;
+                    }
                 }
-                streamConfig.Close();
             }
             catch
             {
@@ -92,18 +95,17 @@ namespace SOLBEREX
         /// </summary>
         public static void SaveData()
         {
-            //防止两个文件的前后依赖
-            File.Delete("QuestionAnswer.bin");
-            File.Delete("UserRecord.bin");
-            File.Delete("Config.bin");
             try
             {
                 IFormatter formatterQA = new BinaryFormatter();
-                // The files are deleted first because OpenOrCreate does not truncate, and a
-                // shorter write over an old file would leave its trailing bytes.
-                Stream streamQA = new FileStream("QuestionAnswer.bin", FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
-                formatterQA.Serialize(streamQA, QuestionAnswerDic);
-                streamQA.Close();
+                // Each file is written whole to a .tmp file first and only then replaces the old
+                // one, so a write that fails keeps the old file.
+                using (Stream streamQA = new FileStream("QuestionAnswer.bin.tmp", FileMode.Create, FileAccess.Write, FileShare.None))
+                {
+                    formatterQA.Serialize(streamQA, QuestionAnswerDic);
+                }
+                File.Delete("QuestionAnswer.bin");
+                File.Move("QuestionAnswer.bin.tmp", "QuestionAnswer.bin");
             }
             catch
             {
@@ -112,9 +114,12 @@ namespace SOLBEREX
             try
             {
                 IFormatter formatterURD = new BinaryFormatter();
-                Stream streamURD = new FileStream("UserRecord.bin", FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
-                formatterURD.Serialize(streamURD, UserRecordDic);
-                streamURD.Close();
+                using (Stream streamURD = new FileStream("UserRecord.bin.tmp", FileMode.Create, FileAccess.Write, FileShare.None))
+                {
+                    formatterURD.Serialize(streamURD, UserRecordDic);
+                }
+                File.Delete("UserRecord.bin");
+                File.Move("UserRecord.bin.tmp", "UserRecord.bin");
             }
             catch
             {
@@ -123,9 +128,12 @@ namespace SOLBEREX
             try
             {
                 IFormatter formatterConfig = new BinaryFormatter();
-                Stream streamConfig = new FileStream("Config.bin", FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
-                formatterConfig.Serialize(streamConfig, MainWnd.configer);
-                streamConfig.Close();
+                using (Stream streamConfig = new FileStream("Config.bin.tmp", FileMode.Create, FileAccess.Write, FileShare.None))
+                {
+                    formatterConfig.Serialize(streamConfig, MainWnd.configer);
+                }
+                File.Delete("Config.bin");
+                File.Move("Config.bin.tmp", "Config.bin");
             }
             catch (Exception ex)
             {
@@ -317,8 +325,15 @@ namespace SOLBEREX
             string url = "http://sandbox.api.simsimi.com/request.p?key=" + MainWnd.configer.simsimiAPIKey + "&lc=zh&ft=1.0&text=" + Uri.EscapeDataString(msg);
             WebClient client = new WebClient();
             client.Encoding = System.Text.Encoding.UTF8;
-            string rec = client.DownloadString(url);
-            // Malformed JSON gives null here, and this is reported as "。。".
+            string rec = "";
+            try
+            {
+                rec = client.DownloadString(url);
+            }
+            catch (WebException)
+            {
+            }
+            // An unreachable service or malformed JSON gives null here, and this is reported as "。。".
             SimimResult sRst = GetSimimResult(rec);
             if (sRst == null)
             {

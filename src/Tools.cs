@@ -20,9 +20,13 @@ namespace SOLBEREX
             if (obj is Msg)
             {
                 Msg m = obj as Msg;
-                return m.fromUser.Equals(this.fromUser);
+                return Equals(m.fromUser, this.fromUser);
             }
             return base.Equals(obj);
+        }
+        public override int GetHashCode()
+        {
+            return fromUser == null ? 0 : fromUser.GetHashCode();
         }
     }
     public class Tools

@@ -58,6 +58,14 @@ namespace SOLBEREX.Tests
         {
             LogIn("10004", "444444");
             Wait(() => ListText().Contains("王五[男：30：在线]"));
+            Say("10004", "10001", "在吗");
+            Tab("10004");
+            Post("CMD=Logout&UIN=10002");
+            Wait(() => ListText().StartsWith("李四[女：22：在线]|王五"));
+            Color[] colors = null;
+            Ui(() => colors = MainWnd.fm.listView1.Items.Cast<ListViewItem>().Select(i => i.ForeColor).ToArray());
+            Assert.Equal(new[] { MainWnd.configer.NoMsgColor, MainWnd.configer.HaveMsgColor, MainWnd.configer.NoMsgColor }, colors);
+            LogIn("10002", "222222");
             Post("CMD=Logout&UIN=10004");
             Wait(() => ListText().Contains("王五[男：30：离线]"));
         }
@@ -175,6 +183,8 @@ namespace SOLBEREX.Tests
         {
             Assert.Equal("e10adc3949ba59abbe56e057f20f883e", MainWnd.MD5("123456"));
             Assert.Equal("10002,10003", MainWnd.GetData("RS=0&UN=10002,10003&MG=a,b", "UN"));
+            Assert.Equal("", MainWnd.GetData("RS=1", "NK"));
+            Assert.Equal("", MainWnd.GetData("", "NK"));
             Assert.Equal("RS=0", MainWnd.Quiet("10002"));
             Wait(() => ListText().Contains("张三[男：25：离线]"));
         }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -40,6 +41,19 @@ namespace SOLBEREX.Tests
             Assert.StartsWith("谢谢你教我", Ask("Teach:明天下雨吗:带伞吧", a));
             Assert.Equal("带伞吧", Ask("明天会下雨吗", a));
             Assert.Equal("Help:", Ask("火车几点开", a));
+            Config old = MainWnd.configer;
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            MainWnd.configer = new Config { isUseSimsimiAPI = true, simsimiAPIKey = "trial-key" };
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:1");//SimSimi 连不上
+            try
+            {
+                Assert.Equal("Help:", Think.GetThinkMsg("飞机几点飞", a));
+            }
+            finally
+            {
+                MainWnd.configer = old;
+                WebRequest.DefaultWebProxy = proxy;
+            }
             Assert.StartsWith("格式错误", Ask("Teach:只有问题", a));
         }
 
