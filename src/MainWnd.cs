@@ -396,7 +396,7 @@ namespace SOLBEREX
                 isProccess = true;
                 if (checkBox1.Checked)
                 {
-                    AddFriend(ac, un, "",0);
+                    AddFriend(ac, un, "", (int)CD.accept);
                     User user = new User();
                     user.un = un;
                     string userString = GetFriendInfo(ac, user.un);
@@ -410,13 +410,13 @@ namespace SOLBEREX
                     lvi.Text = user.nk + "[" + (user.sx == "0" ? "男：" : "女：") + (user.ag == "" ? "0：" : user.ag + "：") + (user.isOnline ? "在线]" : "离线]");
                     listView1.Items.Add(lvi);
                     userList.Add(user);
-                    AddFriend(ac, un, "", 2);
+                    AddFriend(ac, un, "", (int)CD.send);
                 }
                 else
                 {
                     if (MessageBox.Show(un + " 想要添加你为好友,是否接受并添加对方为好友？ \n附加消息:" + msg, "询问", MessageBoxButtons.YesNo,MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes)
                     {
-                        AddFriend(ac, un,"",0);
+                        AddFriend(ac, un, "", (int)CD.accept);
                         User user = new User();
                         user.un = un;
                         string userString = GetFriendInfo(ac, user.un);
@@ -430,7 +430,7 @@ namespace SOLBEREX
                         lvi.Text = user.nk + "[" + (user.sx == "0" ? "男：" : "女：") + (user.ag == "" ? "0：" : user.ag + "：") + (user.isOnline ? "在线]" : "离线]");
                         listView1.Items.Add(lvi);
                         userList.Add(user);
-                        AddFriend(ac, un, "", 2);
+                        AddFriend(ac, un, "", (int)CD.send);
                     }
                     else
                     {
