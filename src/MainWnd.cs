@@ -233,8 +233,7 @@ namespace SOLBEREX
         static public string MD5(string toCryString)
         {
             MD5CryptoServiceProvider md5CSP = new MD5CryptoServiceProvider();
-            string digest = BitConverter.ToString(md5CSP.ComputeHash(System.Text.Encoding.Default.GetBytes(toCryString))).Replace("-", "").ToLower();
-            return digest;
+            return BitConverter.ToString(md5CSP.ComputeHash(System.Text.Encoding.Default.GetBytes(toCryString))).Replace("-", "").ToLower();
         }
         /// <summary>
         /// 按Key获得数据
@@ -487,8 +486,7 @@ namespace SOLBEREX
                     isFirst = false;
                 }
                 List<Msg> msgList = new List<Msg>();
-                string res = "";
-                res = GetMsg(ac);
+                string res = GetMsg(ac);
                 if (res == "")
                 {
                     return;
@@ -510,7 +508,7 @@ namespace SOLBEREX
                     {
                         msgOne.fromUser = User.sysUser;
                         msgOne.mg = res;
-                        bool isOver = false;
+                        bool isOver;
                         ProccessSysMsg(mtData[i], unDatas[i], msgDatas[i], out isOver);
                         if (isOver)
                         {

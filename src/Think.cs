@@ -135,9 +135,9 @@ namespace SOLBEREX
                 File.Delete("Config.bin");
                 File.Move("Config.bin.tmp", "Config.bin");
             }
-            catch (Exception ex)
+            catch
             {
-                ex.ToString();
+
             }
         }
 
@@ -309,8 +309,7 @@ namespace SOLBEREX
         {
             try
             {
-                SimimResult result = JsonConvert.DeserializeObject(data, typeof(SimimResult)) as SimimResult;
-                return result;
+                return JsonConvert.DeserializeObject<SimimResult>(data);
             }
             catch (Exception)
             {
