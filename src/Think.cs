@@ -319,8 +319,6 @@ namespace SOLBEREX
         //从小黄鸡获取答案
         private static string GetSimimAnswer(string msg)
         {
-            // A user's past replies are searched first and returned as they are. Other users'
-            // replies come back with their nicknames, and "" means nothing matched.
             string url = "http://sandbox.api.simsimi.com/request.p?key=" + MainWnd.configer.simsimiAPIKey + "&lc=zh&ft=1.0&text=" + Uri.EscapeDataString(msg);
             WebClient client = new WebClient();
             client.Encoding = System.Text.Encoding.UTF8;
@@ -366,6 +364,8 @@ namespace SOLBEREX
         /// <returns></returns>
         private static string GetAnswerFromRecord(string msg, string un)
         {
+            // A user's past replies are searched first and returned as they are. Other users'
+            // replies come back with their nicknames, and "" means nothing matched.
             string answer = "";
             for (int i = 0; i < UserRecordDic.Keys.Count; i++)
             {
