@@ -599,13 +599,12 @@ namespace SOLBEREX
                         User u2 = listView1.Items[j].Tag as User;
                         if (u2.isOnline && !u1.isOnline)
                         {
-                            User temp = u1;
                             listView1.Items[i].Tag = u2;
-                            listView1.Items[j].Tag = temp;
+                            listView1.Items[j].Tag = u1;
                             listView1.Items[i].Text = u2.nk + "[" + (u2.sx == "0" ? "男：" : "女：") + (u2.ag == "" ? "0：" : u2.ag + "：") + (u2.isOnline ? "在线]" : "离线]");
-                            listView1.Items[j].Text = temp.nk + "[" + (temp.sx == "0" ? "男：" : "女：") + (temp.ag == "" ? "0：" : temp.ag + "：") + (temp.isOnline ? "在线]" : "离线]");
+                            listView1.Items[j].Text = u1.nk + "[" + (u1.sx == "0" ? "男：" : "女：") + (u1.ag == "" ? "0：" : u1.ag + "：") + (u1.isOnline ? "在线]" : "离线]");
                             listView1.Items[i].ForeColor = u2.isHaveMsg ? configer.HaveMsgColor : configer.NoMsgColor;
-                            listView1.Items[j].ForeColor = temp.isHaveMsg ? configer.HaveMsgColor : configer.NoMsgColor;
+                            listView1.Items[j].ForeColor = u1.isHaveMsg ? configer.HaveMsgColor : configer.NoMsgColor;
                         }
                     }
                 }
